@@ -144,6 +144,8 @@ public class JuegoTests
     public void MostrarPerroResultado_saca_el_perro_de_los_aciertos()
     {
         Ola(1);
+        // Both ducks are down or off: a landing counted twice would end the wave early.
+        Assert.DoesNotContain(Patos(), p => p.transform.position.y > -4.5f);
         Assert.False(Suena("patoVolando"));
         Esperar(0.52);
         Assert.Equal(C.DondeCayo, Objeto("Perro1(Clone)").transform.position.x);
@@ -214,9 +216,6 @@ public class JuegoTests
     [Fact]
     public void Clic_sin_balas_o_en_pausa_y_Escape_entre_olas_no_hacen_nada()
     {
-        Esperar(3.1);
-        Program.Ejecutar("press Escape");
-        Assert.False(C.imagenRound.activeSelf);
         EsperarHasta(() => Patos().Length == 1);
         Program.Ejecutar("press Escape");
         Program.Ejecutar("press Mouse0");
@@ -228,6 +227,9 @@ public class JuegoTests
         Program.Ejecutar("press Mouse0");
         Assert.Equal(0, C.Balas);
         Assert.False(Suena("disparo"));
+        EsperarHasta(() => !C.Iniciar);
+        Program.Ejecutar("press Escape");
+        Assert.False(C.imagenRound.activeSelf);
     }
 
     [Fact]
@@ -236,7 +238,9 @@ public class JuegoTests
         var cielo = Objeto("Cielo").transform;
         Esperar(1);
         Assert.Equal(-0.3, cielo.position.x, 0.01);
-        EsperarHasta(() => cielo.position.x > 0);
+        float menor = 0;
+        EsperarHasta(() => (menor = Math.Min(menor, cielo.position.x)) < 0 && cielo.position.x > 0);
+        Assert.InRange(menor, -20.01f, -19.99f);
         Assert.InRange(cielo.position.x, 19.99f, 20);
         Assert.Equal(3.87f, cielo.position.y);
     }

@@ -34,12 +34,22 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
         public float volume = 1;
-        bool playing, paused;
+        bool playing, paused, looping;
         double end, left;
 
-        public bool isPlaying => playing && !paused && (loop || Engine.unscaled < end - 1e-6);
+        // A clip that has ended stays ended when loop is set afterwards.
+        public bool loop
+        {
+            get => looping;
+            set
+            {
+                if (!paused) playing = isPlaying;
+                looping = value;
+            }
+        }
+
+        public bool isPlaying => playing && !paused && (looping || Engine.unscaled < end - 1e-6);
 
         public void Play()
         {
