@@ -53,7 +53,6 @@ namespace UnityEngine
 
         internal static void Awaken(GameObject o)
         {
-            if (!objects.Contains(o)) objects.Add(o);
             o.SendMessage("Awake");
             foreach (var a in o.GetComponents<Animator>()) StartCoroutine(a, a.Events());
         }
@@ -73,7 +72,7 @@ namespace UnityEngine
             down = pressed;
             pressed = new HashSet<KeyCode>();
 
-            var live = objects.Where(o => o.activeSelf && !o.destroyed).ToArray();
+            var live = Live();
             foreach (var o in live.Where(o => !o.started))
             {
                 o.started = true;
@@ -97,11 +96,12 @@ namespace UnityEngine
                 timed.Remove(t);
             }
             objects.RemoveAll(o => o.destroyed);
-            down.Clear();
 
             if (loading != null && loading.allowSceneActivation) nextScene = loading.sceneName;
             if (nextScene != null) Lay(nextScene);
         }
+
+        static GameObject[] Live() => objects.Where(o => o.activeSelf && !o.destroyed).ToArray();
 
         internal static void StartCoroutine(Component owner, IEnumerator body)
         {
@@ -120,7 +120,7 @@ namespace UnityEngine
 
         static void Physics()
         {
-            var live = objects.Where(o => o.activeSelf && !o.destroyed).ToArray();
+            var live = Live();
             foreach (var body in live.SelectMany(o => o.GetComponents<Rigidbody2D>()))
             {
                 if (body.bodyType == RigidbodyType2D.Dynamic) body.velocity.y -= 9.81f * (float)step;

@@ -13,7 +13,7 @@ namespace UnityEngine
         // Live copy of a prefab: every component with its field values, then Awake.
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            var copy = new GameObject(original.name + "(Clone)", false) { tag = original.tag };
+            var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
             copy.transform.position = position;
             copy.transform.localScale = original.transform.localScale;
             foreach (var c in original.components)
@@ -38,7 +38,7 @@ namespace UnityEngine
         internal bool started, destroyed;
         public bool activeSelf { get; private set; } = true;
 
-        // A new object belongs to the scene being laid; Engine.Prefab makes one that is not live.
+        // A new object is live in the scene; Engine.Prefab makes one that is not.
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool live)
