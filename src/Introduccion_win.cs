@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 public class Introduccion_win : MonoBehaviour
 {
     private AudioSource miAudio;
+    private AsyncOperation async;
     public void Awake()
     {
         miAudio = GetComponent<AudioSource>();
@@ -14,9 +15,8 @@ public class Introduccion_win : MonoBehaviour
     // Start is called before the first frame update
     public void Start()
     {
-        // The scene is preloaded but held back; the later LoadScene call does the actual switch
-        // once the splash sound ends.
-        AsyncOperation async = SceneManager.LoadSceneAsync("main"); //Carga la escena main en bacgroud
+        // The scene is preloaded but held back; it is let through once the splash sound ends.
+        async = SceneManager.LoadSceneAsync("main"); //Carga la escena main en bacgroud
         async.allowSceneActivation = false;
         StartCoroutine(CerrarSplash());
     }
@@ -30,6 +30,6 @@ public class Introduccion_win : MonoBehaviour
         {
             yield return null;
         }
-        SceneManager.LoadScene("main");
+        async.allowSceneActivation = true;
     }
 }

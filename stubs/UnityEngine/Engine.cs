@@ -97,8 +97,9 @@ namespace UnityEngine
             }
             objects.RemoveAll(o => o.destroyed);
 
+            // A load held back (allowSceneActivation false) stalls every load behind it.
             if (loading != null && loading.allowSceneActivation) nextScene = loading.sceneName;
-            if (nextScene != null) Lay(nextScene);
+            if (nextScene != null && loading?.allowSceneActivation != false) Lay(nextScene);
         }
 
         static GameObject[] Live() => objects.Where(o => o.activeSelf && !o.destroyed).ToArray();
