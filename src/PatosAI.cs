@@ -83,8 +83,7 @@ public class PatosAI : MonoBehaviour
             {
                 transform.position = Vector2.MoveTowards(transform.position, destino, steps);
 
-                var tempDistance = Vector2.Distance(transform.localPosition, destino);
-                if (tempDistance <= 0.001f)
+                if (Vector2.Distance(transform.localPosition, destino) <= 0.001f)
                 {
                     CambiarDestino();
                 }
