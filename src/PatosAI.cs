@@ -18,7 +18,7 @@ public class PatosAI : MonoBehaviour
     private bool Vivo = true;
     private bool MirandoDerecha = true;
     public int ValorPato;
-    private int Pollo_UI;
+    private int Marcador_UI;
 
     public void Awake()
     {
@@ -31,7 +31,7 @@ public class PatosAI : MonoBehaviour
     {
         // Read in Start, right after the spawn raised P_Activa, so each duck keeps its own tally
         // marker.
-        Pollo_UI = Controlador.instancia.P_Activa; //Imagen del marcador del pato en UI
+        Marcador_UI = Controlador.instancia.P_Activa; //Imagen del marcador del pato en UI
         Velocidad = Controlador.instancia.VelocidadPatos;
         CambiarDestino();
         StartCoroutine(Parpadear());
@@ -127,7 +127,7 @@ public class PatosAI : MonoBehaviour
                         Controlador.instancia.PatosActivos--;
                         Vivo = false;
                         // Marker left visible and uncoloured, showing a miss.
-                        Controlador.instancia.P[Pollo_UI].GetComponent<Image>().enabled = true;
+                        Controlador.instancia.P[Marcador_UI].GetComponent<Image>().enabled = true;
                         Destroy(gameObject);
                 }
                 
@@ -163,7 +163,7 @@ public class PatosAI : MonoBehaviour
             Controlador.instancia.PatosMatados++;
             Controlador.instancia.SumarPuntos(ValorPato);
             anim.SetBool("Murio", true);
-            Controlador.instancia.P[Pollo_UI].GetComponent<Image>().color = Color.red;
+            Controlador.instancia.P[Marcador_UI].GetComponent<Image>().color = Color.red;
             StartCoroutine(CaerPorGravedad());
         }
 
@@ -199,9 +199,9 @@ public class PatosAI : MonoBehaviour
         while (Vivo)
         {
             yield return new WaitForSeconds(0.2f);
-            Controlador.instancia.P[Pollo_UI].GetComponent<Image>().enabled = !Controlador.instancia.P[Pollo_UI].GetComponent<Image>().enabled;
+            Controlador.instancia.P[Marcador_UI].GetComponent<Image>().enabled = !Controlador.instancia.P[Marcador_UI].GetComponent<Image>().enabled;
         }
-        Controlador.instancia.P[Pollo_UI].GetComponent<Image>().enabled = true;
+        Controlador.instancia.P[Marcador_UI].GetComponent<Image>().enabled = true;
     }
 
 }
